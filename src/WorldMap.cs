@@ -77,14 +77,14 @@ namespace TosMapViewer
                 isMapViewByWorldMapClick = true;
 
                 // Sub-index 0 means the pointer is on the area's own label, so the area itself is
-                // selected; otherwise the sub-area at that index is selected.
+                // selected; otherwise the sub-area in that row, counting from 1, is selected.
                 if (cMap_SubIndex == 0 || cMap_MouseOver.lowerMaps == null || cMap_MouseOver.lowerMaps.Count == 0)
                 {
                     Form1.instance.SelectMap_Init(cMap_MouseOver);
                 }
                 else
                 {
-                    Form1.instance.SelectMap_Init(cMap_MouseOver.lowerMaps[cMap_SubIndex]);
+                    Form1.instance.SelectMap_Init(cMap_MouseOver.lowerMaps[cMap_SubIndex - 1]);
                 }
 			}
         }
@@ -151,7 +151,6 @@ namespace TosMapViewer
                         foreach (MapDB m in cMap_MouseOver.lowerMaps)
                         {
                             SizeF textSizeSub = g.MeasureString(GetMapString(m), f);
-                            maxSize.Height += textSizeSub.Height + (1*zoomRatio);
 
                             // Each sub-area row whose upper bound lies above the pointer adds one
                             // to the index, so the count equals the row under the pointer,
@@ -160,6 +159,7 @@ namespace TosMapViewer
                             {
                                 cMap_SubIndex++;
                             }
+                            maxSize.Height += textSizeSub.Height + (1*zoomRatio);
                         }
                     }
 
