@@ -281,7 +281,8 @@ namespace TosMapViewer
                 questControlPool = new List<CheckBox>();
             }
             QuestListPanel.Controls.Clear();
-            List<QuestInfo> quests = _currentDB.questCache;
+            // An area without a quest page has no cache and shows as an area without quests.
+            List<QuestInfo> quests = _currentDB.questCache ?? new List<QuestInfo>();
             List<CheckBox> checkBoxes = new List<CheckBox>();
             // Descending order fills the pool from the last quest, so pool slot 0 holds
             // quests[Count-1].
@@ -328,7 +329,7 @@ namespace TosMapViewer
                 _currentDB.controlCache.ForeColor = Color.Black;
             // The experience cards are recomputed from the whole cache every refresh, whatever is
             // checked.
-            ExpCardCalculator.Calcualte(ExpCardPanel, _currentDB.questCache);
+            ExpCardCalculator.Calcualte(ExpCardPanel, quests);
         }
 
         /// <summary>

@@ -34,7 +34,13 @@ public class QuestTests
             Assert.Empty(App.Map(form, "마른 평원").questCache);
             Assert.Empty(App.Quests(form));
 
-            // No quest page: nothing is loaded, and the other image kind takes over when one is missing.
+            // No quest page at all reads the same.
+            App.Select(form, "오르샤");
+            Assert.Null(App.Map(form, "오르샤").questCache);
+            Assert.Empty(App.Quests(form));
+            Assert.Equal(new string[0], App.Texts(form, "ExpCardPanel"));
+
+            // The other image kind takes over when one is missing.
             ((RadioButton)App.Map(form, "게이트 루트").controlCache).PerformClick();
             Assert.Null(App.Map(form, "게이트 루트").imgCache_Inven);
             Assert.True(App.Get<RadioButton>(form, "radio_Image_TosCamp").Checked);
