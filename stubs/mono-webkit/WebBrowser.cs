@@ -141,12 +141,12 @@ namespace Mono.WebKit
 			return attribute == null ? "" : HAP.HtmlEntity.DeEntitize(attribute.Value);
 		}
 
-		public bool HasAttribute(string name) => node.Attributes[name] != null;
+		public bool HasAttribute(string name) => throw No;
 		public string Url => url;
-		public string TagName => node.Name.ToUpperInvariant();
+		public string TagName => throw No;
 		public string InnerText { get => Regex.Replace(HAP.HtmlEntity.DeEntitize(node.InnerText), @"\s+", " ").Trim(); set => throw No; }
 		public string OuterText { get => InnerText; set => throw No; }
-		public string InnerHTML { get => string.Concat(node.ChildNodes.Select(Write)); set => throw No; }
+		public string InnerHTML { get => throw No; set => throw No; }
 		public string OuterHTML { get => Write(node); set => throw No; }
 
 		// IE writes tag names in upper case (the document is parsed with OptionOutputUpperCase).
@@ -160,9 +160,9 @@ namespace Mono.WebKit
 		public override bool Equals(object obj) => obj is Node other && other.node == node;
 		public override int GetHashCode() => node.GetHashCode();
 
-		public IElement DocumentElement => (IElement)GetElementsByTagName("HTML")[0];
-		public IElement Body => (IElement)GetElementsByTagName("BODY")[0];
-		public string Title { get => GetElementsByTagName("TITLE")[0]?.InnerText ?? ""; set => throw No; }
+		public IElement DocumentElement => throw No;
+		public IElement Body => throw No;
+		public string Title { get => throw No; set => throw No; }
 
 		// INode
 		public INode AppendChild(INode child) => throw No;
@@ -179,12 +179,12 @@ namespace Mono.WebKit
 		public INodeList ChildNodes => throw No;
 		public INode FirstChild => throw No;
 		public INode LastChild => throw No;
-		public string LocalName => node.Name;
+		public string LocalName => throw No;
 		public INode Next => throw No;
 		public IDocument Owner => throw No;
 		public INode Parent => throw No;
 		public INode Previous => throw No;
-		public NodeType Type => node.NodeType == HAP.HtmlNodeType.Document ? NodeType.Document : NodeType.Element;
+		public NodeType Type => throw No;
 		public string Value { get => throw No; set => throw No; }
 		public event NodeEventHandler Click, DoubleClick, KeyDown, KeyPress, KeyUp, MouseDown, MouseEnter, MouseLeave, MouseMove, MouseOver, MouseUp, OnBlur, OnFocus;
 
@@ -201,7 +201,7 @@ namespace Mono.WebKit
 		public IElementCollection Applets => throw No;
 		public string BackColor { get => throw No; set => throw No; }
 		public string Background { get => throw No; set => throw No; }
-		public string Charset { get => "utf-8"; set => throw No; }
+		public string Charset { get => throw No; set => throw No; }
 		public string Cookie { get => throw No; set => throw No; }
 		public IDocumentType DocType => throw No;
 		public string Domain => throw No;
@@ -227,7 +227,7 @@ namespace Mono.WebKit
 		public int ClientHeight => throw No;
 		public int ClientWidth => throw No;
 		public Stream ContentStream => throw No;
-		public bool Disabled { get => false; set => throw No; }
+		public bool Disabled { get => throw No; set => throw No; }
 		public int OffsetHeight => throw No;
 		public int OffsetLeft => throw No;
 		public IElement OffsetParent => throw No;
