@@ -38,7 +38,7 @@ public class QuestTests
             App.Select(form, "오르샤");
             Assert.Null(App.Map(form, "오르샤").questCache);
             Assert.Empty(App.Quests(form));
-            Assert.Equal(new string[0], App.Texts(form, "ExpCardPanel"));
+            Assert.Empty(App.Texts(form, "ExpCardPanel"));
 
             // The other image kind takes over when one is missing.
             ((RadioButton)App.Map(form, "게이트 루트").controlCache).PerformClick();
