@@ -93,7 +93,9 @@ namespace Mono.WebKit
 		public void Go(int index, bool relative) => throw No;
 		public void Home() => throw No;
 		public void Reload() => throw No;
-		public void Reload(ReloadOption option) => throw No;
+		// Mono's control asks for "reload if expired" (None) whenever the form's Enabled changes, as when a
+		// MessageBox shows; this engine keeps no cache, so a loaded page never expires and nothing reloads.
+		public void Reload(ReloadOption option) { if (option != ReloadOption.None) throw No; }
 
 		public event AlertEventHandler Alert;
 		public event ContextMenuEventHandler ContextMenuShown;
