@@ -42,9 +42,9 @@ namespace TosMapViewer
 					int rn = it.rewardItem.IndexOf("\r\n", k1);
 					k1 = it.rewardItem.IndexOf('x', k1);
 
-					// An entry ends at the next ", " or line break, whichever comes first (a line
-					// break alone when no ", " follows); with neither, it runs to the end of the text.
-					if (rn < k2 || (k2 == -1 && rn != -1))
+					// An entry ends at the next ", " or line break, whichever is found first; with
+					// neither, it runs to the end of the text.
+					if (rn != -1 && (k2 == -1 || rn < k2))
 					{
 						k2 = rn;
 					} else if (k2 == -1)
