@@ -28,9 +28,9 @@ namespace TosMapViewer
 					if (k0 == -1) { break; }
 					k1 = it.rewardItem.IndexOf(keyword[1], k0);
 					if (k1 == -1) { break; }
-					// Steps back six characters before the keyword so the search lands on the "LV"
-					// that precedes it.
-					k1 -= 6;
+					// Steps back six characters before the keyword, but not past the start of the text,
+					// so the search lands on the "LV" that precedes it.
+					k1 = Math.Max(k1 - 6, 0);
 					k1 = it.rewardItem.IndexOf(keyword[2], k1);
 					k1 += keyword[2].Length;
 					k2 = it.rewardItem.IndexOf(' ', k1);
@@ -49,7 +49,7 @@ namespace TosMapViewer
 						k2 = rn;
 					} else if (k2 == -1)
 					{
-						k2 = it.rewardItem.Length - 1;
+						k2 = it.rewardItem.Length;
 					}
 
 					// An 'x' past the end of this entry belongs to the next one, so the count here
@@ -61,7 +61,7 @@ namespace TosMapViewer
 					{
 						k1 += 1;
 						k2 -= 1;
-						string tstr = it.rewardItem.Substring(k1 + 1, k2 - k1);
+						string tstr = it.rewardItem.Substring(k1, k2 - k1 + 1);
 						tstr.Trim();
 						n1 = int.Parse(tstr);
 					}

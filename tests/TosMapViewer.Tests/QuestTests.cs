@@ -61,13 +61,19 @@ public class QuestTests
         comma.AddRewardString(", ");
         comma.AddReward("포션", "x 3");
         comma.AddRewardString("\r\n");
+        // A text that starts with the level, a count right after the sign, and an entry that runs
+        // to the end of the text.
+        var open = new QuestInfo();
+        open.AddReward("LV2 경험치 카드", "x12");
+        open.AddRewardString(", ");
+        open.AddReward("LV2 경험치 카드", "x 3");
 
         var parent = new Panel();
         var panel = new Panel();
         parent.Controls.Add(panel);
-        ExpCardCalculator.Calcualte(panel, new List<QuestInfo> { twoLines, single, comma });
-        Assert.Equal(new[] { "Lv 1 경험치 카드 4장", "Lv 3 경험치 카드 3장" }, panel.Controls.Cast<Control>().OrderBy(c => c.Top).Select(c => c.Text));
-        Assert.Equal(50, parent.Height);
+        ExpCardCalculator.Calcualte(panel, new List<QuestInfo> { twoLines, single, comma, open });
+        Assert.Equal(new[] { "Lv 1 경험치 카드 4장", "Lv 2 경험치 카드 15장", "Lv 3 경험치 카드 3장" }, panel.Controls.Cast<Control>().OrderBy(c => c.Top).Select(c => c.Text));
+        Assert.Equal(75, parent.Height);
 
         ExpCardCalculator.Calcualte(panel, new List<QuestInfo>());
         Assert.Empty(panel.Controls);
