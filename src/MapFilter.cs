@@ -64,10 +64,6 @@ namespace TosMapViewer
                 return LevelFilter(map, level);
             }
 
-            // CharDecom clears this when it decomposes a search string containing anything but
-            // digits and Latin letters.
-            bAllEnglish = true;
-
             int[,] nameCode;
             bool bParseResult = NameFilter(map, filterString, out nameCode);
 
@@ -106,6 +102,9 @@ namespace TosMapViewer
             {
                 searchFilterString = searchString;
 
+                // CharDecom clears this when the search string holds anything but digits and
+                // Latin letters; it is kept with the cached decomposition.
+                bAllEnglish = true;
                 CharDecom(searchString, out searchCode, true);
 
             }

@@ -29,6 +29,9 @@ public class RuleTests
         // Latin letters typed with the Korean layout off.
         Assert.True(MapFilter.Filter(Area("수정 광산"), "tnwjd"));
         Assert.False(MapFilter.Filter(Area("서부 숲"), "tnwjd"));
+        // Korean then a Latin letter is no Latin input, for the second area as for the first.
+        Assert.False(MapFilter.Filter(Area("서부 숲"), "수a"));
+        Assert.False(MapFilter.Filter(Area("골목길"), "수a"));
     }
 
     [Fact]
