@@ -669,7 +669,8 @@ namespace TosMapViewer
 
         /// <summary>
         /// Checks whether initial first followed by initial second forms an entry of the split
-        /// tables. On a hit it writes the entry's first part into slot 3 and tempCode into slot 4.
+        /// tables. On a hit it writes the entry's first part into slot 3 and tempCode into slot 4,
+        /// and for a final (codesetIdx 2) the compound final itself into slot 2.
         /// The early false assumes entries are ordered by their first part.
         /// </summary>
         private static bool IsAbleCombine(ref int[] tempCodeset, int tempCode, int codesetIdx, int first, int second)
@@ -682,6 +683,8 @@ namespace TosMapViewer
                     {
                         tempCodeset[3] = m종성분해Tbl1[i];
                         tempCodeset[4] = tempCode;
+                        if (codesetIdx == 2)
+                            tempCodeset[2] = i;
                         return true;
                     }
                 }
