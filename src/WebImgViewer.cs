@@ -24,8 +24,9 @@ namespace TosMapViewer
         }
 
         /// <summary>
-        /// Downloads synchronously on the caller's thread. Returns null on any exception, or when
-        /// the stream does not decode to a Bitmap.
+        /// Downloads synchronously on the caller's thread. Returns an empty 1×1 image on any
+        /// exception, so a failed download shows nothing, and null when the stream does not
+        /// decode to a Bitmap.
         /// </summary>
         public Bitmap BitmapFromURL(string URL)
         {
@@ -39,7 +40,7 @@ namespace TosMapViewer
             catch (Exception)
             { }
 
-            return null;
+            return new Bitmap(1, 1);
         }
 
         /// <summary>

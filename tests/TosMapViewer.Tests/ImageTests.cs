@@ -62,5 +62,10 @@ public class ImageTests
 
         viewer.OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, 400, 300, -1200), size);
         Assert.Equal(0.5f, App.Get<float>(viewer, "zoomRatio"));
+
+        // An image that cannot be downloaded shows nothing, and the view still draws and zooms.
+        var missing = new WebImgViewer(new Uri(file + ".none").AbsoluteUri);
+        missing.Draw(Graphics.FromImage(new Bitmap(800, 600)), size);
+        Assert.True(missing.OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, 400, 300, 120), size));
     }
 }
