@@ -136,7 +136,9 @@ namespace TosMapViewer
                                 quest.questName = quest.questName.Substring(0, idx - 1);
                             }
 
-                            HtmlElementCollection itemElements = tdElements[4].GetElementsByTagName("UL")[0].GetElementsByTagName("LI");
+                            // A reward cell without a list gives no reward lines.
+                            HtmlElementCollection listElements = tdElements[4].GetElementsByTagName("UL");
+                            HtmlElementCollection itemElements = listElements.Count == 0 ? listElements : listElements[0].GetElementsByTagName("LI");
                             foreach (HtmlElement itemNode in itemElements)
                             {
                                 // Each reward line is built as the text before the colon minus its
