@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -71,7 +72,7 @@ namespace TosMapViewer
 					k0 = k2;
 				}
 			}
-			foreach (var it in panel.Controls)
+			foreach (var it in panel.Controls.Cast<Control>().ToList())
 			{
 				((Control)it).Dispose();
 			}
@@ -106,6 +107,7 @@ namespace TosMapViewer
 			label.Dock = dockStyle;
 			label.TextAlign = ContentAlignment.MiddleLeft;
 			label.Font = font;
+			label.Disposed += delegate { font.Dispose(); };
 			label.AutoSize = false;
 
 			label.Text = Text;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -119,7 +120,10 @@ namespace TosMapViewer
 
         private static bool IsWindows10()
         {
-            return ((string)Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion").GetValue("ProductName")).StartsWith("Windows 10");
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion"))
+            {
+                return ((string)key.GetValue("ProductName")).StartsWith("Windows 10");
+            }
         }
 
         private void Form1_Activated(object sender, EventArgs e)
@@ -222,7 +226,7 @@ namespace TosMapViewer
         public void LeftMenuInit()
         {
             // Old buttons are disposed before Clear, because Clear alone only detaches them.
-            foreach (Control control in MenuPanel2.Controls)
+            foreach (Control control in MenuPanel2.Controls.Cast<Control>().ToList())
             {
                 control.Dispose();
             }
