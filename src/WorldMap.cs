@@ -37,7 +37,10 @@ namespace TosMapViewer
 
             string str = GetMapString(map);
 			Font f = new Font("맑은 고딕", 10 * zoomRatio, FontStyle.Bold);
-			SizeF textSize = Form1.ImgPanel.CreateGraphics().MeasureString(str, f);
+			Graphics g = Form1.ImgPanel.CreateGraphics();
+			SizeF textSize = g.MeasureString(str, f);
+			g.Dispose();
+			f.Dispose();
 
 			// Centres the label under the view: the area point is scaled and negated, then moved
 			// by half the view, less half the text width horizontally and the full text height
@@ -174,6 +177,8 @@ namespace TosMapViewer
                         cMap_SubIndex = 0;
                     }
                 }
+                g.Dispose();
+                f.Dispose();
             }
 
             return base.OnDrag(e, drawSize);
@@ -230,8 +235,8 @@ namespace TosMapViewer
                             {
                                 SizeF boxSize = DrawMap(g, lowerMap, mapPosition, f, Brushes.White, brushDefault, Brushes.Yellow, brushHighlight, sf);
 
-                                // An off-screen sub-label returns SizeF.Empty and does not move
-                                // the next row down.
+                                // A sub-label is measured even when it is off-screen and not
+                                // drawn, so the next row moves down by its height either way.
                                 if(boxSize != SizeF.Empty)
                                 {
                                     mapPosition.Y += boxSize.Height + (1 * zoomRatio);
@@ -242,6 +247,10 @@ namespace TosMapViewer
                 }
             }
 
+            f.Dispose();
+            brushDefault.Dispose();
+            brushHighlight.Dispose();
+            sf.Dispose();
             lastTime = now;
 
             if(highlightTime < -0.8f)
@@ -251,8 +260,8 @@ namespace TosMapViewer
         }
 
         /// <summary>
-        /// Draws one label centred on position and returns its measured size, or SizeF.Empty when
-        /// it lies more than half its size outside the panel.
+        /// Draws one label centred on position, unless it lies more than half its size outside the
+        /// panel, and returns its measured size either way.
         /// </summary>
         private SizeF DrawMap(Graphics g, MapDB map, PointF position, Font font, Brush color, Brush brush, Brush highlightColor, Brush highlightBrush, StringFormat format)
         {
@@ -261,12 +270,12 @@ namespace TosMapViewer
             
             if(position.X < -textSize.Width / 2 || position.X > Form1.ImgPanel.Size.Width + textSize.Width / 2)
             {
-                return SizeF.Empty;
+                return textSize;
             }
 
             if(position.Y < -textSize.Height / 2 || position.Y > Form1.ImgPanel.Size.Height + textSize.Height / 2)
             {
-                return SizeF.Empty;
+                return textSize;
             }
 
             bool bSelected = map.bSelected;
