@@ -237,10 +237,7 @@ namespace TosMapViewer
 
                                 // A sub-label is measured even when it is off-screen and not
                                 // drawn, so the next row moves down by its height either way.
-                                if(boxSize != SizeF.Empty)
-                                {
-                                    mapPosition.Y += boxSize.Height + (1 * zoomRatio);
-                                }
+                                mapPosition.Y += boxSize.Height + (1 * zoomRatio);
                             }
                         }
                     }
