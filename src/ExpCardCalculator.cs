@@ -12,7 +12,7 @@ namespace TosMapViewer
 		/// Parses each reward text for entries such as "LV3 경험치 ... x2", adds the counts per card
 		/// level 1 to 15, then rebuilds the panel labels, highest level first.
 		/// </summary>
-		public static void Calcualte(Panel panel, List<QuestInfo> quests)
+		public static void Calculate(Panel panel, List<QuestInfo> quests)
 		{
 			nCards = new int[15];
 
@@ -35,10 +35,10 @@ namespace TosMapViewer
 					k1 = it.rewardItem.IndexOf(keyword[2], k1);
 					k1 += keyword[2].Length;
 					k2 = it.rewardItem.IndexOf(' ', k1);
-					int n0 = int.Parse(it.rewardItem.Substring(k1, k2 - k1));
+					int cardLevel = int.Parse(it.rewardItem.Substring(k1, k2 - k1));
 
 					k2 = it.rewardItem.IndexOf(keyword[0], k1);
-					int n1;
+					int cardCount;
 
 					int rn = it.rewardItem.IndexOf("\r\n", k1);
 					k1 = it.rewardItem.IndexOf('x', k1);
@@ -57,24 +57,23 @@ namespace TosMapViewer
 					// defaults to 1.
 					if (k1 == -1 || k1 > k2)
 					{
-						n1 = 1;
+						cardCount = 1;
 					} else
 					{
 						k1 += 1;
 						k2 -= 1;
 						string tstr = it.rewardItem.Substring(k1, k2 - k1 + 1);
-						tstr.Trim();
-						n1 = int.Parse(tstr);
+						cardCount = int.Parse(tstr);
 					}
 
-					// Card level n0 must be 1 to 15, or the array index throws.
-					nCards[n0 - 1] += n1;
+					// cardLevel must be 1 to 15, or the array index throws.
+					nCards[cardLevel - 1] += cardCount;
 					k0 = k2;
 				}
 			}
 			foreach (var it in panel.Controls.Cast<Control>().ToList())
 			{
-				((Control)it).Dispose();
+				it.Dispose();
 			}
 			panel.Controls.Clear();
 			// Docking to Top stacks each new label above the earlier ones, so adding from the

@@ -333,7 +333,7 @@ namespace TosMapViewer
                 _currentDB.controlCache.ForeColor = Color.Black;
             // The experience cards are recomputed from the whole cache every refresh, whatever is
             // checked.
-            ExpCardCalculator.Calcualte(ExpCardPanel, quests);
+            ExpCardCalculator.Calculate(ExpCardPanel, quests);
         }
 
         /// <summary>

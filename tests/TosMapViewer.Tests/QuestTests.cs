@@ -71,11 +71,11 @@ public class QuestTests
         var parent = new Panel();
         var panel = new Panel();
         parent.Controls.Add(panel);
-        ExpCardCalculator.Calcualte(panel, new List<QuestInfo> { twoLines, single, comma, open });
+        ExpCardCalculator.Calculate(panel, new List<QuestInfo> { twoLines, single, comma, open });
         Assert.Equal(new[] { "Lv 1 경험치 카드 4장", "Lv 2 경험치 카드 15장", "Lv 3 경험치 카드 3장" }, panel.Controls.Cast<Control>().OrderBy(c => c.Top).Select(c => c.Text));
         Assert.Equal(75, parent.Height);
 
-        ExpCardCalculator.Calcualte(panel, new List<QuestInfo>());
+        ExpCardCalculator.Calculate(panel, new List<QuestInfo>());
         Assert.Empty(panel.Controls);
         Assert.Equal(30, parent.Height);
     }
