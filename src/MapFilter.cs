@@ -296,7 +296,7 @@ namespace TosMapViewer
                     }
 
                 }
-                else if (val >= 0xAC00 && val <= 0xD7AF)
+                else if (val >= mUniCode한글Base && val <= 0xD7AF)
                 {   // 한글 완성형
                     if (isSearchCode)
                         bAllEnglish = false;
@@ -335,7 +335,6 @@ namespace TosMapViewer
 
             int currentIdx;
             int 초중변환결과;
-            int recycleIdx;
             int[] nonMixCode = new int[5];  // [0] ~ [4] = 초성 중성 종성 종성 분해1 종성 분해2
             for (int i = 0; i < origin.Length; i++)
             {
@@ -474,7 +473,7 @@ namespace TosMapViewer
                 // A vowel with no initial forms a vowel-only syllable, which the caller flushes.
                 if (currentIdx == 0)
                 {
-                    tempCodeset[1] = -1 - (tempCode);
+                    tempCodeset[1] = -1 - tempCode;
                     currentIdx = 0;
 
                     return 1;
@@ -483,13 +482,13 @@ namespace TosMapViewer
                 {
                     convertCodeList.Add(GetMixCode(tempCodeset[0], -1, -1, -1, -1));
                     tempCodeset[0] = tempCodeset[4];
-                    tempCodeset[1] = -1 - (tempCode);
+                    tempCodeset[1] = -1 - tempCode;
                     tempCodeset[3] = -1;
                     tempCodeset[4] = -1;
                 }
                 else
                 {
-                    tempCodeset[1] = -1 - (tempCode);
+                    tempCodeset[1] = -1 - tempCode;
                 }
             }
             else
@@ -536,7 +535,7 @@ namespace TosMapViewer
                     {
                         convertCodeList.Add(GetMixCode(tempCodeset[0], tempCodeset[1], tempCodeset[3], -1, -1));
                         tempCodeset[0] = tempCodeset[4];
-                        tempCodeset[1] = -1 - (초중변환결과);
+                        tempCodeset[1] = -1 - 초중변환결과;
                         tempCodeset[2] = -1;
                         tempCodeset[3] = -1;
                         tempCodeset[4] = -1;
@@ -548,43 +547,43 @@ namespace TosMapViewer
                     {
                         convertCodeList.Add(GetMixCode(tempCodeset[0], tempCodeset[1], -1, -1, -1));
                         tempCodeset[0] = m초성Tbl.IndexOf(m종성Tbl[tempCodeset[2]]);
-                        tempCodeset[1] = -1 - (초중변환결과);
+                        tempCodeset[1] = -1 - 초중변환결과;
                         tempCodeset[2] = -1;
                         currentIdx = 1;
 
                         return 2;
                     }
-                    else if (tempCodeset[1] == (8) && 초중변환결과 == (-1))
+                    else if (tempCodeset[1] == 8 && 초중변환결과 == -1)
                     {
                         tempCodeset[1] = 9;
                         currentIdx = 1;
                     }
-                    else if (tempCodeset[1] == (8) && 초중변환결과 == (-2))
+                    else if (tempCodeset[1] == 8 && 초중변환결과 == -2)
                     {
                         tempCodeset[1] = 10;
                         currentIdx = 1;
                     }
-                    else if (tempCodeset[1] == (8) && 초중변환결과 == (-21))
+                    else if (tempCodeset[1] == 8 && 초중변환결과 == -21)
                     {
                         tempCodeset[1] = 11;
                         currentIdx = 1;
                     }
-                    else if (tempCodeset[1] == (13) && 초중변환결과 == (-5))
+                    else if (tempCodeset[1] == 13 && 초중변환결과 == -5)
                     {
                         tempCodeset[1] = 14;
                         currentIdx = 1;
                     }
-                    else if (tempCodeset[1] == (13) && 초중변환결과 == (-6))
+                    else if (tempCodeset[1] == 13 && 초중변환결과 == -6)
                     {
                         tempCodeset[1] = 15;
                         currentIdx = 1;
                     }
-                    else if (tempCodeset[1] == (13) && 초중변환결과 == (-21))
+                    else if (tempCodeset[1] == 13 && 초중변환결과 == -21)
                     {
                         tempCodeset[1] = 16;
                         currentIdx = 1;
                     }
-                    else if (tempCodeset[1] == (18) && 초중변환결과 == (-21))
+                    else if (tempCodeset[1] == 18 && 초중변환결과 == -21)
                     {
                         tempCodeset[1] = 19;
                         currentIdx = 1;
@@ -594,7 +593,7 @@ namespace TosMapViewer
                         // Otherwise the vowel stands alone. Both codes are emitted, and -1 marks
                         // nothing pending.
                         convertCodeList.Add(GetMixCode(tempCodeset[0], tempCodeset[1], tempCodeset[2], tempCodeset[3], tempCodeset[4]));
-                        convertCodeList.Add(GetMixCode(-1, -1 - (초중변환결과), -1, -1, -1));
+                        convertCodeList.Add(GetMixCode(-1, -1 - 초중변환결과, -1, -1, -1));
                         currentIdx = -1;
 
                         return 1;
