@@ -33,7 +33,7 @@ namespace TosMapViewer
             try
             {
                 System.Net.WebClient oWebClient = new System.Net.WebClient();
-                Bitmap bmp = System.Drawing.Image.FromStream(oWebClient.OpenRead(URL)) as Bitmap;
+                Bitmap bmp = Image.FromStream(oWebClient.OpenRead(URL)) as Bitmap;
 
                 return bmp;
             }
@@ -64,7 +64,7 @@ namespace TosMapViewer
         /// </summary>
         public void SizeInit(Size sz)
         {
-            zoomRatio = (float)sz.Width / (float)mapImage.Width;
+            zoomRatio = (float)sz.Width / mapImage.Width;
             if (offset.X > 0)
             {
                 offset.X = 0;
@@ -180,17 +180,17 @@ namespace TosMapViewer
             // The floor is the smaller of the width and height fit ratios, so the whole image
             // stays visible: a 800×600 panel with a 1600×800 image gives 0.5. It applies only when
             // zooming out.
-            float mixRatio = (float)drawSize.Width / mapImage.Width;
+            float minRatio = (float)drawSize.Width / mapImage.Width;
             float heightRatio = (float)drawSize.Height / mapImage.Height;
 
-            if (mixRatio > heightRatio)
+            if (minRatio > heightRatio)
             {
-                mixRatio = heightRatio;
+                minRatio = heightRatio;
             }
 
-            if (e.Delta < 0 && zoomRatio < mixRatio)
+            if (e.Delta < 0 && zoomRatio < minRatio)
             {
-                zoomRatio = mixRatio;
+                zoomRatio = minRatio;
             }
 
             offset.X = -((int)(relativePos.X * mapImage.Width * zoomRatio) - e.X);

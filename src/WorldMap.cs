@@ -71,7 +71,7 @@ namespace TosMapViewer
         MapDB cMap_MouseOver = null;
         int cMap_SubIndex = 0;
 
-        public override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
+        public override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
 
@@ -92,7 +92,7 @@ namespace TosMapViewer
 			}
         }
 
-        public bool OnMouseMove(System.Windows.Forms.MouseEventArgs e, Size drawSize, DB database)
+        public bool OnMouseMove(MouseEventArgs e, Size drawSize, DB database)
         {
             // Hover tracking is skipped while a drag is in progress; the drag is still handled by
             // OnDrag at the end.
