@@ -58,7 +58,7 @@ namespace TosMapViewer
         private DBPanel QuestReloadPanel;
         private Button btnQuestReload;
         private Button btnZoomIn;
-        private Button button1;
+        private Button btnZoomOut;
 
         private string _DBurl = "http://www.inven.co.kr/board/opinionbbs.php?come_idx=4132&iskin=&l=108342&openview=1";
         /// <summary>
@@ -687,11 +687,10 @@ namespace TosMapViewer
         }
 
         /// <summary>
-        /// This handler is wired to KeyUp despite its name. Keys.ProcessKey arrives while the IME
-        /// is still composing a Hangul syllable, so the text is not final and the previous filter
-        /// is kept.
+        /// Keys.ProcessKey arrives while the IME is still composing a Hangul syllable, so the text
+        /// is not final and the previous filter is kept.
         /// </summary>
-        private void tbMapSearch_KeyDown(object sender, KeyEventArgs e)
+        private void tbMapSearch_KeyUp(object sender, KeyEventArgs e)
         {
             TextBox textBox = sender as TextBox;
             if (e.KeyCode != Keys.ProcessKey)
@@ -906,7 +905,7 @@ namespace TosMapViewer
             this.CenterPanel = new TosMapViewer.DBPanel();
             this.ImagePanel = new TosMapViewer.DBPanel();
             this.btnZoomIn = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnZoomOut = new System.Windows.Forms.Button();
             this.btnPanelToggle_Right = new System.Windows.Forms.Button();
             this.btnPanelToggle_Left = new System.Windows.Forms.Button();
             this.ImageTypePanel = new TosMapViewer.DBPanel();
@@ -978,7 +977,7 @@ namespace TosMapViewer
             // ImagePanel
             // 
             this.ImagePanel.Controls.Add(this.btnZoomIn);
-            this.ImagePanel.Controls.Add(this.button1);
+            this.ImagePanel.Controls.Add(this.btnZoomOut);
             this.ImagePanel.Controls.Add(this.btnPanelToggle_Right);
             this.ImagePanel.Controls.Add(this.btnPanelToggle_Left);
             this.ImagePanel.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -1009,22 +1008,22 @@ namespace TosMapViewer
             this.btnZoomIn.MouseDown += new System.Windows.Forms.MouseEventHandler(this.btnZoomIn_MouseDown);
             this.btnZoomIn.MouseUp += new System.Windows.Forms.MouseEventHandler(this.btnZoom_MouseUp);
             // 
-            // button1
+            // btnZoomOut
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.button1.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.button1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button1.Font = new System.Drawing.Font("굴림", 10F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
-            this.button1.ForeColor = System.Drawing.Color.Teal;
-            this.button1.Location = new System.Drawing.Point(137, 0);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(23, 23);
-            this.button1.TabIndex = 4;
-            this.button1.Tag = "";
-            this.button1.Text = "-";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.btnZoomOut_MouseDown);
-            this.button1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.btnZoom_MouseUp);
+            this.btnZoomOut.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnZoomOut.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.btnZoomOut.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnZoomOut.Font = new System.Drawing.Font("굴림", 10F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
+            this.btnZoomOut.ForeColor = System.Drawing.Color.Teal;
+            this.btnZoomOut.Location = new System.Drawing.Point(137, 0);
+            this.btnZoomOut.Name = "btnZoomOut";
+            this.btnZoomOut.Size = new System.Drawing.Size(23, 23);
+            this.btnZoomOut.TabIndex = 4;
+            this.btnZoomOut.Tag = "";
+            this.btnZoomOut.Text = "-";
+            this.btnZoomOut.UseVisualStyleBackColor = true;
+            this.btnZoomOut.MouseDown += new System.Windows.Forms.MouseEventHandler(this.btnZoomOut_MouseDown);
+            this.btnZoomOut.MouseUp += new System.Windows.Forms.MouseEventHandler(this.btnZoom_MouseUp);
             // 
             // btnPanelToggle_Right
             // 
@@ -1248,7 +1247,7 @@ namespace TosMapViewer
             this.tbMapSearch.Name = "tbMapSearch";
             this.tbMapSearch.Size = new System.Drawing.Size(139, 25);
             this.tbMapSearch.TabIndex = 1;
-            this.tbMapSearch.KeyUp += new System.Windows.Forms.KeyEventHandler(this.tbMapSearch_KeyDown);
+            this.tbMapSearch.KeyUp += new System.Windows.Forms.KeyEventHandler(this.tbMapSearch_KeyUp);
             // 
             // SearchLabel
             // 

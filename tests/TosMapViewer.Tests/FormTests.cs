@@ -201,7 +201,7 @@ public class FormTests
     {
         TextBox box = App.Get<TextBox>(form, "tbMapSearch");
         box.Text = text;
-        App.Call(form, "tbMapSearch_KeyDown", box, new KeyEventArgs(Keys.Enter));
+        App.Call(form, "tbMapSearch_KeyUp", box, new KeyEventArgs(Keys.Enter));
         return Levels(form);
     }
 
