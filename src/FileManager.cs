@@ -125,8 +125,7 @@ namespace TosMapViewer
 					}
 				}
 			}
-			// The Replace yields "TosMQViewer.savefile", the same name the constructor loads.
-			_document.Save("TosMQViewerSave.savefile".Replace("Save.savefile", ".savefile"));
+			_document.Save("TosMQViewer.savefile");
 		}
 	}
 }

@@ -167,9 +167,7 @@ namespace TosMapViewer
                                 quest.AddRewardString("\r\n");
                             }
 
-                            bool bClear = false;
-
-                            quest.isClear = bClear;
+                            quest.isClear = false;
                             
                             questInfoList.Add(quest);
                         }

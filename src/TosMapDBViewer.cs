@@ -76,15 +76,15 @@ namespace TosMapViewer
 
 			// Only the first DIV whose id contains "powerbbsContent" is read; with none, the text
 			// stays empty and Split yields one empty header line.
-			HtmlElementCollection CC = htmlDocument.GetElementsByTagName("HTML")[0].GetElementsByTagName("DIV");
-			var tSTR = "";
+			HtmlElementCollection divElements = htmlDocument.GetElementsByTagName("HTML")[0].GetElementsByTagName("DIV");
+			var content = "";
 
-			foreach (HtmlElement thisElement in CC)
+			foreach (HtmlElement thisElement in divElements)
 			{
 				string thisId = thisElement.GetAttribute("id");
 				if (thisId != null && thisId.IndexOf("powerbbsContent") != -1)
 				{
-					tSTR = thisElement.InnerText;
+					content = thisElement.InnerText;
 					break;
 				}
 			}
@@ -92,13 +92,13 @@ namespace TosMapViewer
 			char[] STRTOP = { '^' };
 			char[] STRMID = { '@' }; //nLevel dbMapName dbImgURL-Inven dbImgURL-tos.camp dbQuestURL dbWorldMapX dbWorldMapY... dbHasWarp( "1" or "0" )
 
-			string[] STR = tSTR.Split(STRTOP);
-			foreach (string thisLine in STR)
+			string[] lines = content.Split(STRTOP);
+			foreach (string thisLine in lines)
 			{
 				string[] parsedStr = thisLine.Split(STRMID);
 				// Compared by value, so any later line with the same text as the header is also
 				// treated as the header.
-				if (thisLine == STR[0])
+				if (thisLine == lines[0])
 				{
 					// 맨 위의 항목 : maxlevel : param[0], 버전 : param[1], 다운로드 페이지 : param[2]
 
@@ -137,11 +137,10 @@ namespace TosMapViewer
 					// The warp flag is the eighth field and optional; shorter lines leave hasWarp
 					// at its default.
 					if(parsedStr.Length > 7 )
-						thisDB.hasWarp = parsedStr[7] == "1" ? true : false;
+						thisDB.hasWarp = parsedStr[7] == "1";
 
 					// 세계지도 그림 좌표 파서
-					Point p = new Point(int.Parse(parsedStr[5]), int.Parse(parsedStr[6]));
-					thisDB.worldMapPosition = p;
+					thisDB.worldMapPosition = new Point(int.Parse(parsedStr[5]), int.Parse(parsedStr[6]));
 					// Only the first earlier map at the same world-map point becomes the parent,
 					// so maps sharing a point hang flat under it rather than chaining.
 					foreach (var it in _db)
