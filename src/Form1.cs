@@ -240,7 +240,7 @@ namespace TosMapViewer
                 int index = radio_Menu1_Lower.Checked ? 0 : sortCount_Name.Length - 1;
                 while (true)
                 {
-                    controls.Add(CreateRadioButton(sortCount_Name[index], new EventHandler(SortRadioBtn_CheckedChanged)));
+                    controls.Add(CreateRadioButton(sortCount_Name[index], new EventHandler(SortRadioBtn_Click)));
                     if (radio_Menu1_Lower.Checked)
                     {
                         if (++index > sortCount_Name.Length - 1) break;
@@ -257,7 +257,7 @@ namespace TosMapViewer
                 int level = radio_Menu1_Lower.Checked ? 0 : DB.maxLevel / 10 * 10;
                 while (true)
                 {
-                    controls.Add(CreateRadioButton(level.ToString(), new EventHandler(SortRadioBtn_CheckedChanged)));
+                    controls.Add(CreateRadioButton(level.ToString(), new EventHandler(SortRadioBtn_Click)));
                     if (radio_Menu1_Lower.Checked)
                     {
                         level += 10;
@@ -422,7 +422,7 @@ namespace TosMapViewer
             ShowMapList();
         }
 
-        private void SortRadioBtn_CheckedChanged(object sender, EventArgs e)
+        private void SortRadioBtn_Click(object sender, EventArgs e)
         {
             RadioButton radio = sender as RadioButton;
             tbMapSearch.Text = "";
